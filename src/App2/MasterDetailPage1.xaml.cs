@@ -83,12 +83,12 @@ namespace App2
             }
             else if (item.Title == "Profile")
             {
-                await Navigation.PushAsync(new ProfileMenuTabbedpage());
+                await Navigation.PushAsync(new UpdateProfile());
                
             }
             else if (item.Title == "Appointments")
             {
-                await Navigation.PushAsync(new AppointmentsMenu());
+                await Navigation.PushAsync(new AppointmentTabbedpage());
                             
             }
             else if (item.Title == "Medical Labs")
@@ -125,7 +125,7 @@ namespace App2
             }
             else if (item.Title == "Tset")
             {
-                await Navigation.PushModalAsync(new NavigationPage(new NavigationPage(new Page3())));
+                await Navigation.PushModalAsync(new NavigationPage(new NavigationPage(new Page2())));
             }
             else if (item.Title == "About")
             {

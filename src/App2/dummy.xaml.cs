@@ -42,7 +42,7 @@ namespace App2
 
             else if (redirect == "Profile")
             {
-                await Navigation.PushAsync(new ProfileMenuTabbedpage());
+                await Navigation.PushAsync(new UpdateProfile());
             }
             else if (redirect == "Hospitals")
             {
@@ -51,7 +51,7 @@ namespace App2
 
             else if (redirect == "Appointments")
             {
-                await Navigation.PushAsync(new AppointmentsMenu());
+                await Navigation.PushAsync(new AppointmentTabbedpage());
 
             }
 

@@ -103,7 +103,7 @@ namespace Garvotor
 
         private async void Notify_Clicked(object sender, EventArgs e)
         {
-            await Navigation.PushAsync(new Notification());
+            await Navigation.PushAsync(new App2.Notification());
         }
 
         private async void Signout_Clicked(object sender, EventArgs e)
