@@ -151,7 +151,7 @@ namespace App2
 
         private async void Prescription_Clicked(object sender, EventArgs e)
             {
-            await DisplayAlert("Info", "Work in progress..", "Got it!");
+            await Navigation.PushModalAsync(new NavigationPage(new dummy("OutstandingMedicinesTABBEDPAGE")));
 
             }
         private async void ImageButton_Clicked(object sender, EventArgs e)

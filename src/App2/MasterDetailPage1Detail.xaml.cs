@@ -120,7 +120,7 @@ namespace App2
 
         async void Prescription_Clicked(object sender, EventArgs e)
         {
-            await DisplayAlert("Info", "Work in progress..", "Got it!");
+            await Navigation.PushModalAsync(new NavigationPage(new dummy("OutstandingMedicinesTABBEDPAGE")));
 
         }
 

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using Newtonsoft.Json.Linq;
 using System.Net.Http;
 using System.Text;
+using System.Threading.Tasks;
 
 namespace App2
 {
@@ -40,6 +41,11 @@ namespace App2
         /// Runs each time the page appears, so returning to it fetches the list again.
         /// </summary>
         protected async override void OnAppearing()
+        {
+            await LoadStores();
+        }
+
+        async Task LoadStores()
         {
             string s_Id = Restapi.userDetails.Id.ToString();
             var client = new HttpClient(new HttpClientHandler());
@@ -108,8 +114,10 @@ namespace App2
             ((ListView)sender).SelectedItem = null;
         }
 
-        void MyListView_Refreshing(object sender, System.EventArgs e)
+        async void MyListView_Refreshing(object sender, System.EventArgs e)
         {
+            await LoadStores();
+            MyListView.EndRefresh();
         }
     }
 }

@@ -1,6 +1,7 @@
 using Acr.UserDialogs;
 using Newtonsoft.Json.Linq;
 using System;
+using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
@@ -13,6 +14,7 @@ namespace App2
     public partial class UpdateProfile : TabbedPage
     {
         const string LoginWebServiceUrlProfile = "https://health-portal.example/api/index/userProfile";
+        const string LoginWebServiceUrlUpdateProfile = "https://health-portal.example/api/index/updateProfile";
         public UpdateProfile()
         {
 
@@ -120,6 +122,7 @@ namespace App2
                         HII.Text = health_insurance_id;
                         History.Text = family_history;
                         Suger.Text = sugar_level;
+                        Past_medical_History.Text = past_medical_history;
                        
 
 
@@ -158,19 +161,19 @@ namespace App2
 
         }
 
-        private void Changepasss1_Clicked(object sender, EventArgs e)
+        private async void Changepasss1_Clicked(object sender, EventArgs e)
         {
-
+            await Navigation.PushAsync(new ChangePassword());
         }
 
         private void Signout1_Clicked(object sender, EventArgs e)
         {
-
+            Signout_Clicked(sender, e);
         }
 
-        private void Notify1_Clicked(object sender, EventArgs e)
+        private async void Notify1_Clicked(object sender, EventArgs e)
         {
-
+            await Navigation.PushAsync(new Notification());
         }
 
         /// <summary>
@@ -194,14 +197,52 @@ namespace App2
             await Navigation.PushModalAsync(new MainPage());
         }
 
-        private void Changepasss_Clicked(object sender, EventArgs e)
+        private async void Changepasss_Clicked(object sender, EventArgs e)
         {
-
+            await Navigation.PushAsync(new ChangePassword());
         }
 
-        void Button_Clicked(object sender, EventArgs e)
+        /// <summary>
+        /// Sends what the three tabs show; the gender is the picked item, or the stored value that
+        /// OnAppearing put in the picker's Title when nothing is picked.
+        /// </summary>
+        async void Button_Clicked(object sender, EventArgs e)
         {
-
+            UserDialogs.Instance.ShowLoading("Loading...");
+            var client = new HttpClient(new HttpClientHandler());
+            string authHeader = "API_USER_PLACEHOLDER:API_PASSWORD_PLACEHOLDER";
+            authHeader = System.Convert.ToBase64String(Encoding.Default.GetBytes(authHeader));
+            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", authHeader);
+            client.DefaultRequestHeaders.Add("X-API-KEY".ToString(), "API_KEY_PLACEHOLDER".ToString());
+            var content = new FormUrlEncodedContent(new Dictionary<string, string>
+            {
+                { "user_id", Restapi.userDetails.Id.ToString() },
+                { "name", First.Text }, { "mname", Middle.Text }, { "lname", Last.Text }, { "description", Description.Text },
+                { "gender", (Gender.SelectedItem ?? Gender.Title)?.ToString() }, { "dob", DOB.Text }, { "address", Address.Text },
+                { "country_name", Country.Text }, { "state_name", State.Text }, { "district_name", District.Text }, { "city_name", City.Text },
+                { "blood_group", BloodGroup.Text }, { "age", Age.Text }, { "height", Height.Text }, { "weight", Weight.Text },
+                { "blood_pressure", Bp.Text }, { "sugar_level", Suger.Text }, { "health_insurance_provider", HIP.Text },
+                { "health_insurance_id", HII.Text }, { "family_history", History.Text }, { "past_medical_history", Past_medical_History.Text },
+            });
+            try
+            {
+                HttpResponseMessage response = await client.PostAsync(LoginWebServiceUrlUpdateProfile, content);
+                UserDialogs.Instance.HideLoading();
+                if (response.IsSuccessStatusCode)
+                {
+                    var message = JObject.Parse(await response.Content.ReadAsStringAsync())["message"];
+                    await DisplayAlert("Info", message.ToString(), "Ok");
+                }
+                else
+                {
+                    await DisplayAlert("Info", "No Data Found", "Ok");
+                }
+            }
+            catch (Exception)
+            {
+                UserDialogs.Instance.HideLoading();
+                await DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
+            }
         }
     }
 }
