@@ -18,7 +18,7 @@ server=$!
 trap 'kill $server 2>/dev/null; wait $server 2>/dev/null; rm -f "$bundle"' EXIT
 
 for _ in $(seq 1 60); do
-  curl -s -o /dev/null --cacert "$here/PortalServer/cert.pem" https://clinic-portal.example/api/index/doctorsForAppointment && break
+  (exec 3<>/dev/tcp/127.0.0.1/443) 2>/dev/null && break
   kill -0 $server 2>/dev/null || { echo "with-portal: server did not start"; exit 1; }
   sleep 0.5
 done

@@ -2,12 +2,8 @@ using Acr.UserDialogs;
 using App2.Models;
 using App2.Restapi;
 using Garvotor;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -19,7 +15,6 @@ namespace App2
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class Medicaltest : ContentPage
     {
-        private const string LoginWebServiceUrl = "https://clinic-portal.example/api/index/prescription";
         private readonly string _PRID;
 
         public Medicaltest(string prid)
@@ -31,34 +26,13 @@ namespace App2
 
         protected override async void OnAppearing()
         {
-            var client = new HttpClient(new HttpClientHandler());
-            var ss = "API_USER:API_PASSWORD";
-            ss = Convert.ToBase64String(Encoding.Default.GetBytes(ss));
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", ss);
-            client.DefaultRequestHeaders.Add("X-API-KEY", "API_KEY_PLACEHOLDER");
-            try
-            {
-                HttpResponseMessage response = await client.GetAsync(LoginWebServiceUrl + "?prescription_id=" + _PRID);
-                if (response.IsSuccessStatusCode)
-                {
-                    JToken token = JObject.Parse(await response.Content.ReadAsStringAsync())["prescription"];
-                    Titlelabel.Text = token["prescription_title"].ToString();
-                    Doctorlabel.Text = token["doctor_name"].ToString();
-                    Datelabel.Text = token["created_at"].ToString();
-                    MyListView.ItemsSource = token["tests"].ToObject<List<Medicaltestdata>>();
-                    UserDialogs.Instance.HideLoading();
-                }
-                else
-                {
-                    UserDialogs.Instance.HideLoading();
-                    await DisplayAlert("Info", "No Data Found", "Ok");
-                }
-            }
-            catch (Exception)
-            {
-                UserDialogs.Instance.HideLoading();
-                await DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
-            }
+            var token = await Prescription.LoadPrescription(this, _PRID);
+            if (token == null)
+                return;
+            Titlelabel.Text = token["prescription_title"].ToString();
+            Doctorlabel.Text = token["doctor_name"].ToString();
+            Datelabel.Text = token["created_at"].ToString();
+            MyListView.ItemsSource = token["tests"].ToObject<List<Medicaltestdata>>();
         }
 
         async void Signout_Clicked(object sender, EventArgs e)

@@ -8,6 +8,7 @@ using System.Collections.Generic;
 using System.Net.Http;
 using System.Net.Http.Headers;
 using System.Text;
+using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -31,6 +32,21 @@ namespace App2
 
         protected override async void OnAppearing()
         {
+            var token = await LoadPrescription(this, _PRID);
+            if (token == null)
+                return;
+            Titlelabel.Text = token["prescription_title"].ToString();
+            Doctorlabel.Text = token["doctor_name"].ToString();
+            Datelabel.Text = token["created_at"].ToString();
+            MyListView.ItemsSource = token["medicines"].ToObject<List<Medicinedata>>();
+        }
+
+        /// <summary>
+        /// Fetches one prescription for this page and Medicaltest; on failure it alerts on the
+        /// page and gives back null.
+        /// </summary>
+        internal static async Task<JToken> LoadPrescription(Page page, string prid)
+        {
             var client = new HttpClient(new HttpClientHandler());
             var ss = "API_USER:API_PASSWORD";
             ss = Convert.ToBase64String(Encoding.Default.GetBytes(ss));
@@ -38,27 +54,18 @@ namespace App2
             client.DefaultRequestHeaders.Add("X-API-KEY", "API_KEY_PLACEHOLDER");
             try
             {
-                HttpResponseMessage response = await client.GetAsync(LoginWebServiceUrl + "?prescription_id=" + _PRID);
+                HttpResponseMessage response = await client.GetAsync(LoginWebServiceUrl + "?prescription_id=" + prid);
+                UserDialogs.Instance.HideLoading();
                 if (response.IsSuccessStatusCode)
-                {
-                    JToken token = JObject.Parse(await response.Content.ReadAsStringAsync())["prescription"];
-                    Titlelabel.Text = token["prescription_title"].ToString();
-                    Doctorlabel.Text = token["doctor_name"].ToString();
-                    Datelabel.Text = token["created_at"].ToString();
-                    MyListView.ItemsSource = token["medicines"].ToObject<List<Medicinedata>>();
-                    UserDialogs.Instance.HideLoading();
-                }
-                else
-                {
-                    UserDialogs.Instance.HideLoading();
-                    await DisplayAlert("Info", "No Data Found", "Ok");
-                }
+                    return JObject.Parse(await response.Content.ReadAsStringAsync())["prescription"];
+                await page.DisplayAlert("Info", "No Data Found", "Ok");
             }
             catch (Exception)
             {
                 UserDialogs.Instance.HideLoading();
-                await DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
+                await page.DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
             }
+            return null;
         }
 
         async void Signout_Clicked(object sender, EventArgs e)
