@@ -119,8 +119,8 @@ namespace App2.Tests
         {
             LogIn("mary@example.com", "mary123");
             Assert.Contains("ALERT Success: Appointment Created Successfully", Do("click Book Appointment", "pick Doctor 1",
-                "date Appointment 2031-01-15", "tap selectlabel", "pick Timeslots 2", "type Reason Cough", "click Book  Appointment"));
-            Assert.Contains("Doctor: Dr. Anita Menon Hospital: Lakeside Clinic Date 2031-01-15 Time Slot: 15:00 To 15:30", Screen("click Appointments"));
+                "date Appointment 2098-01-15", "tap selectlabel", "pick Timeslots 2", "type Reason Cough", "click Book  Appointment"));
+            Assert.Contains("Doctor: Dr. Anita Menon Hospital: Lakeside Clinic Date 2098-01-15 Time Slot: 15:00 To 15:30", Screen("click Appointments"));
         }
 
         [Fact]

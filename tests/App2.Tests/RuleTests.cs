@@ -40,10 +40,10 @@ namespace App2.Tests
             Assert.Contains("ALERT Required: Please Select  Timeslots", Do("pick Doctor 0", "type Reason Pain", "click Book  Appointment"));
             Assert.Contains("ALERT Info: Sorry can't Book an Appointment For the Date You have selected", Do("date Appointment 2020-01-01"));
             foreach (var slot in new[] { "0", "1" })
-                Assert.Contains("ALERT Success", Do("click Book Appointment", "pick Doctor 2", "date Appointment 2031-02-15",
+                Assert.Contains("ALERT Success", Do("click Book Appointment", "pick Doctor 2", "date Appointment 2098-02-15",
                     "tap selectlabel", $"pick Timeslots {slot}", "type Reason Rash", "click Book  Appointment"));
             Assert.Contains("ALERT Alert: You Can not Book More Than 2 Appointments Per Day", Do("click Book Appointment", "pick Doctor 0",
-                "date Appointment 2031-02-15", "tap selectlabel", "pick Timeslots 0", "type Reason Rash", "click Book  Appointment"));
+                "date Appointment 2098-02-15", "tap selectlabel", "pick Timeslots 0", "type Reason Rash", "click Book  Appointment"));
         }
 
         [Fact]
