@@ -65,30 +65,30 @@ namespace App2
             {
                 // The named section is pushed onto the navigation stack on top of the new Detail
                 // page built from TargetType, so both pages are created for one tap.
-                await  Navigation.PushAsync(new HospitalList()); 
+                await Detail.Navigation.PushAsync(new HospitalList()); 
 
 
             }
             else if (item.Title == "Doctors")
             {
-                await Navigation.PushAsync(new DoctorsList());
+                await Detail.Navigation.PushAsync(new DoctorsList());
                 count = 0;
 
             }
            else if (item.Title == "Medical Stores")
             {
-                await Navigation.PushAsync(new MedicalstoreList());
+                await Detail.Navigation.PushAsync(new MedicalstoreList());
                                             
 
             }
             else if (item.Title == "Profile")
             {
-                await Navigation.PushAsync(new UpdateProfile());
+                await Detail.Navigation.PushAsync(new UpdateProfile());
                
             }
             else if (item.Title == "Appointments")
             {
-                await Navigation.PushAsync(new AppointmentTabbedpage());
+                await Detail.Navigation.PushAsync(new AppointmentTabbedpage());
                             
             }
             else if (item.Title == "Medical Labs")
@@ -129,7 +129,7 @@ namespace App2
             }
             else if (item.Title == "About")
             {
-                await Navigation.PushAsync(new AboutPage());
+                await Detail.Navigation.PushAsync(new AboutPage());
 
             }
             else if (item.Title == "Dashboard")

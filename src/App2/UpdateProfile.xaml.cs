@@ -176,6 +176,11 @@ namespace App2
             await Navigation.PushAsync(new Notification());
         }
 
+        private async void ToolbarItem_Clicked(object sender, EventArgs e)
+        {
+            await Navigation.PushAsync(new Garvotor.MessagesPage());
+        }
+
         /// <summary>
         /// Clears the in-memory login state first, then the persisted keys, so the next page sees
         /// the user as signed out.

@@ -67,6 +67,9 @@ namespace App2.Tests
             Assert.Contains("== Doctors ==", Screen("menu Doctors"));
             Do("back");
             Assert.Contains("ALERT Info: Work in Progress", Do("menu Medical Labs"));
+            // The notice leaves a modal copy of the dashboard, whose menu must still open pages.
+            Assert.Contains("== Basic Info ==", Screen("menu Profile"));
+            Assert.Contains("== Messages ==", Screen("toolbar messages"));
         }
 
         [Fact]
