@@ -2,12 +2,8 @@ using Acr.UserDialogs;
 using App2.Models;
 using App2.Restapi;
 using Garvotor;
-using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -17,7 +13,6 @@ namespace App2
     public partial class HospitalList : ContentPage
     {
         private const string LoginWebServiceUrl = "https://clinic-portal.example/api/index/hospitals";
-        private List<Hospitals> hospitalsl = new List<Hospitals>();
 
         public HospitalList()
         {
@@ -29,33 +24,8 @@ namespace App2
 
         protected override async void OnAppearing()
         {
-            string Id = userDetails.Id.ToString();
-            var client = new HttpClient(new HttpClientHandler());
-            var ss = "API_USER:API_PASSWORD";
-            ss = Convert.ToBase64String(Encoding.Default.GetBytes(ss));
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", ss);
-            client.DefaultRequestHeaders.Add("X-API-KEY", "API_KEY_PLACEHOLDER");
-            try
-            {
-                HttpResponseMessage response = await client.GetAsync(LoginWebServiceUrl + "?user_id=" + Id);
-                if (response.IsSuccessStatusCode)
-                {
-                    JToken token = JObject.Parse(await response.Content.ReadAsStringAsync());
-                    hospitalsl = token["hospitals"].ToObject<List<Hospitals>>();
-                    MyListView.ItemsSource = hospitalsl;
-                    UserDialogs.Instance.HideLoading();
-                }
-                else
-                {
-                    UserDialogs.Instance.HideLoading();
-                    await DisplayAlert("Info", "No Data Found", "Ok");
-                }
-            }
-            catch (Exception)
-            {
-                UserDialogs.Instance.HideLoading();
-                await DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
-            }
+            await Portal.Get(this, LoginWebServiceUrl + "?user_id=" + userDetails.Id,
+                token => MyListView.ItemsSource = token["hospitals"].ToObject<List<Hospitals>>());
         }
 
         private async void MyListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)

@@ -26,13 +26,13 @@ namespace App2
 
         protected override async void OnAppearing()
         {
-            var token = await Prescription.LoadPrescription(this, _PRID);
-            if (token == null)
-                return;
-            Titlelabel.Text = token["prescription_title"].ToString();
-            Doctorlabel.Text = token["doctor_name"].ToString();
-            Datelabel.Text = token["created_at"].ToString();
-            MyListView.ItemsSource = token["tests"].ToObject<List<Medicaltestdata>>();
+            await Prescription.LoadPrescription(this, _PRID, token =>
+            {
+                Titlelabel.Text = token["prescription_title"].ToString();
+                Doctorlabel.Text = token["doctor_name"].ToString();
+                Datelabel.Text = token["created_at"].ToString();
+                MyListView.ItemsSource = token["tests"].ToObject<List<Medicaltestdata>>();
+            });
         }
 
         async void Signout_Clicked(object sender, EventArgs e)

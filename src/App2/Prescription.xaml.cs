@@ -5,9 +5,6 @@ using Garvotor;
 using Newtonsoft.Json.Linq;
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
-using System.Net.Http.Headers;
-using System.Text;
 using System.Threading.Tasks;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -32,40 +29,21 @@ namespace App2
 
         protected override async void OnAppearing()
         {
-            var token = await LoadPrescription(this, _PRID);
-            if (token == null)
-                return;
-            Titlelabel.Text = token["prescription_title"].ToString();
-            Doctorlabel.Text = token["doctor_name"].ToString();
-            Datelabel.Text = token["created_at"].ToString();
-            MyListView.ItemsSource = token["medicines"].ToObject<List<Medicinedata>>();
+            await LoadPrescription(this, _PRID, token =>
+            {
+                Titlelabel.Text = token["prescription_title"].ToString();
+                Doctorlabel.Text = token["doctor_name"].ToString();
+                Datelabel.Text = token["created_at"].ToString();
+                MyListView.ItemsSource = token["medicines"].ToObject<List<Medicinedata>>();
+            });
         }
 
         /// <summary>
-        /// Fetches one prescription for this page and Medicaltest; on failure it alerts on the
-        /// page and gives back null.
+        /// Fetches one prescription for this page and Medicaltest and hands it to show.
         /// </summary>
-        internal static async Task<JToken> LoadPrescription(Page page, string prid)
+        internal static Task LoadPrescription(Page page, string prid, Action<JToken> show)
         {
-            var client = new HttpClient(new HttpClientHandler());
-            var ss = "API_USER:API_PASSWORD";
-            ss = Convert.ToBase64String(Encoding.Default.GetBytes(ss));
-            client.DefaultRequestHeaders.Authorization = new AuthenticationHeaderValue("Basic", ss);
-            client.DefaultRequestHeaders.Add("X-API-KEY", "API_KEY_PLACEHOLDER");
-            try
-            {
-                HttpResponseMessage response = await client.GetAsync(LoginWebServiceUrl + "?prescription_id=" + prid);
-                UserDialogs.Instance.HideLoading();
-                if (response.IsSuccessStatusCode)
-                    return JObject.Parse(await response.Content.ReadAsStringAsync())["prescription"];
-                await page.DisplayAlert("Info", "No Data Found", "Ok");
-            }
-            catch (Exception)
-            {
-                UserDialogs.Instance.HideLoading();
-                await page.DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
-            }
-            return null;
+            return Portal.Get(page, LoginWebServiceUrl + "?prescription_id=" + prid, answer => show(answer["prescription"]));
         }
 
         async void Signout_Clicked(object sender, EventArgs e)
