@@ -161,8 +161,8 @@ namespace App2
             }
 
         /// <summary>
-        /// Clears the in-memory login state and the stored ID and Name, then pushes the login page
-        /// onto the current stack.
+        /// Clears the in-memory login state and the stored ID and Name, then makes the login page
+        /// the app's main page, so Back cannot return to this page.
         /// </summary>
         private async void Signout_Clicked(object sender, EventArgs e)
             {
@@ -176,7 +176,7 @@ namespace App2
                 Application.Current.Properties.Remove("ID");
                 Application.Current.Properties.Remove("Name");
                 }
-            await Navigation.PushAsync(new MainPage());
+            Application.Current.MainPage = new MainPage();
             }
 
         private async void Changepasss_Clicked(object sender, EventArgs e)

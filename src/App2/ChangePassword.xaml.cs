@@ -81,8 +81,8 @@ namespace App2
                                     Xamarin.Forms.Application.Current.Properties.Remove("ID");
                                     Xamarin.Forms.Application.Current.Properties.Remove("Name");
                                 }
-                                // Modal push puts the start page over the whole navigation stack.
-                                await Navigation.PushModalAsync(new MainPage());
+                                // The start page replaces the whole navigation stack.
+                                Xamarin.Forms.Application.Current.MainPage = new MainPage();
                                 Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                             }
                             else

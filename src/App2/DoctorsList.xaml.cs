@@ -180,7 +180,7 @@ namespace App2
                 Xamarin.Forms.Application.Current.Properties.Remove("ID");
                 Xamarin.Forms.Application.Current.Properties.Remove("Name");
             }
-            await Navigation.PushModalAsync(new MainPage());
+            Xamarin.Forms.Application.Current.MainPage = new MainPage();
         }
 
         async void Changepasss_Clicked(object sender, EventArgs e)

@@ -116,7 +116,7 @@ namespace App2
 				Application.Current.Properties.Remove("Name");
 			}
 
-			await Navigation.PushModalAsync(new MainPage());
+			Application.Current.MainPage = new MainPage();
 		}
 		async void Changepasss_Clicked(object sender, System.EventArgs e)
 		{

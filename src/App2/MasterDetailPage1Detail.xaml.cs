@@ -101,7 +101,7 @@ namespace App2
                 Application.Current.Properties.Remove("ID");
                 Application.Current.Properties.Remove("Name");
             }
-            await Navigation.PushModalAsync(new MainPage());
+            Application.Current.MainPage = new MainPage();
         }
         async void Notify_Clicked(object sender, EventArgs e)
         {

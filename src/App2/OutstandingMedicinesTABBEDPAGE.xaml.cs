@@ -204,7 +204,7 @@ namespace App2
 
             }
 
-            await Navigation.PushModalAsync(new MainPage());
+            Application.Current.MainPage = new MainPage();
 
            
         }

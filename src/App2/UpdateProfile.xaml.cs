@@ -198,8 +198,8 @@ namespace App2
                 Application.Current.Properties.Remove("Name");
 
             }
-            // MainPage is shown modally on top of this page.
-            await Navigation.PushModalAsync(new MainPage());
+            // MainPage replaces this page and the stack below it.
+            Application.Current.MainPage = new MainPage();
         }
 
         private async void Changepasss_Clicked(object sender, EventArgs e)

@@ -18,8 +18,7 @@ namespace App2
         protected async override void OnAppearing()
         {
             bool logged_status = Temp.loggedin;
-            // This runs on every appearance, so returning here waits five seconds again before
-            // navigating.
+            // The login page below replaces this page as the main page, so this runs only once.
             await Task.Delay(5000);
 
             if (!Application.Current.Properties.ContainsKey("ID"))
@@ -35,7 +34,7 @@ namespace App2
                 }
                 else
                 {
-                    await Navigation.PushModalAsync(new MainPage());
+                    Application.Current.MainPage = new MainPage();
                     UserDialogs.Instance.HideLoading();
                 }
                 
@@ -45,7 +44,7 @@ namespace App2
             {
                 UserDialogs.Instance.HideLoading();
 
-                await Navigation.PushModalAsync(new MainPage());
+                Application.Current.MainPage = new MainPage();
             }
 
 

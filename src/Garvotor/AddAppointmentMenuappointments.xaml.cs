@@ -133,7 +133,7 @@ namespace Garvotor
                 Application.Current.Properties.Remove("Name");
             }
 
-            await Navigation.PushModalAsync(new MainPage());
+            Application.Current.MainPage = new MainPage();
         }
 
         private async void Notify_Clicked(object sender, EventArgs e)

@@ -119,9 +119,8 @@ namespace Garvotor
 
             }
          
-            // MainPage is pushed onto the existing stack, so Back can return to this page after
-            // sign-out.
-            await Navigation.PushAsync(new MainPage());
+            // MainPage replaces the whole stack, so Back cannot return to this page after sign-out.
+            Application.Current.MainPage = new MainPage();
         }
 
         private void MyListView_ItemSelected(object sender, SelectedItemChangedEventArgs e)

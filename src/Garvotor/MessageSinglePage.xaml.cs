@@ -50,8 +50,8 @@ namespace Garvotor
             }
 
 
-            // Pushed modally, so this page stays underneath on the navigation stack.
-            await Navigation.PushModalAsync(new App2.MainPage());
+            // Replaces the whole stack, so this page is not left underneath.
+            Application.Current.MainPage = new App2.MainPage();
         }
         async void Changepasss_Clicked(object sender, EventArgs e)
         {

@@ -47,7 +47,7 @@ namespace Garvotor
                 Application.Current.Properties.Remove("ID");
                 Application.Current.Properties.Remove("Name");
             }
-            await Navigation.PushModalAsync(new MainPage());
+            Application.Current.MainPage = new MainPage();
         }
 
         async void Changepasss_Clicked(object sender, EventArgs e)

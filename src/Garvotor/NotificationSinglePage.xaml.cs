@@ -51,8 +51,8 @@ namespace Garvotor
                 Application.Current.Properties.Remove("Name");
             }
 
-            // The start page is pushed modally over the current stack rather than replacing it.
-            await Navigation.PushModalAsync(new MainPage());
+            // The start page replaces the current stack rather than being pushed over it.
+            Application.Current.MainPage = new MainPage();
         }
         async void Changepasss_Clicked(object sender, EventArgs e)
         {

@@ -14,6 +14,8 @@ namespace App2.Tests
             var printed = Start();
             Assert.StartsWith("==  ==\n(my_pulse_logo.png)\n", printed.Replace("\r", ""));
             Assert.Contains("<Login>", printed);
+            // Back on the login page leaves it: the splash does not come back to open a new one.
+            Assert.DoesNotContain("[Loading...]", Do("back"));
         }
 
         [Fact]
@@ -164,6 +166,12 @@ namespace App2.Tests
             Assert.Contains("[Email: ]", Screen("toolbar Signout"));
             Do("quit");
             Assert.DoesNotContain("== Dashboard ==", Start());
+            // Back on the login page does not return to the page signed out from.
+            Do("type Email john@example.com", "type Password john123", "click Login", "click Appointments", "toolbar Signout");
+            Assert.Contains("[Email: ]", Screen("back"));
+            Do("type Email john@example.com", "type Password john123", "click Login", "click Appointments",
+                "select MyListView 0", "click Appointment History", "toolbar Signout");
+            Assert.Contains("[Email: ]", Screen("back"));
         }
 
         [Fact]
