@@ -10,10 +10,9 @@ namespace App2
     public partial class dummy : ContentPage
     {
         /// <summary>
-        /// Static, so every instance shares one key, and constructing another page replaces it for
-        /// any earlier one still on the stack.
+        /// The section this page opens; each page keeps its own.
         /// </summary>
-        static string redirect;
+        string redirect;
 
         public dummy(string _redirect)
         {
@@ -25,9 +24,9 @@ namespace App2
 
 
         /// <summary>
-        /// Runs each time the page becomes visible, including after the pushed page is popped, so
-        /// the same section is pushed again. Keys must match exactly, case included, and an unknown
-        /// key navigates nowhere.
+        /// Pushes the section and then takes this page off the stack, so Back from the section
+        /// leaves instead of bringing this page back to push it again. Keys must match exactly,
+        /// case included, and an unknown key navigates nowhere.
         /// </summary>
         protected override async void OnAppearing()
         {
@@ -58,21 +57,25 @@ namespace App2
             else if (redirect == "Medical Labs")
             {
                 // These sections only show a notice and leave this page on top.
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Info", "Workin in Progress ", "OK");
             }
 
             else if (redirect == "Inpatient History")
             {
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Info", "Workin in Progress ", "OK");
             }
 
             else if (redirect == "Health Records")
             {
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Info", "Workin in Progress ", "OK");
             }
 
             else if (redirect == "Orders")
             {
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Info", "Workin in Progress ", "OK");
             }
 
@@ -104,6 +107,14 @@ namespace App2
             else if (redirect == "About")
             {
                 await Navigation.PushAsync(new AboutPage());
+            }
+            else
+            {
+                UserDialogs.Instance.HideLoading();
+            }
+            if (Navigation.NavigationStack.Count > 1)
+            {
+                Navigation.RemovePage(this);
             }
         }
 

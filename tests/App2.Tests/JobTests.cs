@@ -204,6 +204,8 @@ namespace App2.Tests
         {
             LogIn();
             Do("click Prescription");
+            // Appointments opened from here go back here, not to a new copy of themselves.
+            Assert.Contains("== Medicines ==", Screen("click Appointments", "back"));
             Assert.Contains("== Dashboard ==", Screen("back"));
         }
     }
