@@ -80,6 +80,7 @@ namespace App2
                 }
             catch (Exception ex)
                 {
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
                 }
 
@@ -109,6 +110,7 @@ namespace App2
                 }
             catch (Exception ex)
                 {
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
                 }
             }

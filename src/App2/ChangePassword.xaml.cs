@@ -25,6 +25,8 @@ namespace App2
         {
             // Reset on every appearance, including when returning to this page.
             Restapi.Temp.IsCloseApp = 0;
+            count = 0;
+            Back.IsEnabled = true;
         }
 
 
@@ -117,7 +119,8 @@ namespace App2
         async void Back_Clicked(object sender, EventArgs e)
         {
           
-            // Only the first tap navigates; later taps disable the button instead.
+            // Only the first tap after the page appears navigates; later taps disable the button
+            // instead.
             count = count + 1;
             if (count == 1)
             {

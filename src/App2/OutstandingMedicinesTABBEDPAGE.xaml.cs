@@ -83,8 +83,7 @@ namespace App2
                     hospitalsl = token.ToObject<List<OutstandingPrescription>>();
 
                     MyListView.ItemsSource = hospitalsl;
-                    // HideLoading runs on both success and non-success paths, but not when an
-                    // exception is caught.
+                    // HideLoading runs on the success, non-success and exception paths.
                     Acr.UserDialogs.UserDialogs.Instance.HideLoading();
 
                 }
@@ -96,6 +95,7 @@ namespace App2
             catch (Exception ex)
             {
                 ex.ToString();
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
             }
 
@@ -133,6 +133,7 @@ namespace App2
             catch (Exception ex)
             {
                 ex.ToString();
+                Acr.UserDialogs.UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
             }
         }

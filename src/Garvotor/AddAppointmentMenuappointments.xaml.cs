@@ -24,8 +24,8 @@ namespace Garvotor
         const string Doctorsforappointment = @"https://booking.example/api/index/doctorsForAppointment";
         const string availableTimeSlot = @"https://booking.example/api/index/availableTimeSlot";
         /// <summary>
-        /// This is static, so the chosen doctor id is shared by every instance of this page and
-        /// stays set after the page closes, until another doctor is picked.
+        /// This is static, so the chosen doctor id is shared by every instance of this page. It is
+        /// cleared whenever the doctor list is loaded, and set when a doctor is picked.
         /// </summary>
         public static string DID = "";
         public AddAppointmentMenuappointments()
@@ -41,9 +41,9 @@ namespace Garvotor
         }
 
         /// <summary>
-        /// Fills the Doctor picker from the service and clears the doctor details shown. It runs on
-        /// every appearance, so coming back to the page reloads the list. It always returns an
-        /// empty string.
+        /// Fills the Doctor picker from the service and clears the doctor details shown and the
+        /// doctor id. It runs on every appearance, so coming back to the page reloads the list. It
+        /// always returns an empty string.
         /// </summary>
         public async Task<String> doctorsforappointmnet()
         {
@@ -53,6 +53,7 @@ namespace Garvotor
                
                 Address.Text = "";
                 Availability.Text = "";
+                DID = "";
                 this.Availability.IsVisible = true;
 
                 var client = new HttpClient(new HttpClientHandler());
@@ -309,7 +310,7 @@ namespace Garvotor
                         JToken token = JObject.Parse(str);
 
                         // A missing "available_time_slot" key makes this throw, and the catch
-                        // below then leaves the picker empty.
+                        // below then leaves the picker empty and tells the user.
                         timeslot = token["available_time_slot"].ToObject<string[]>();
 
 
@@ -369,6 +370,7 @@ namespace Garvotor
                    
 
                     UserDialogs.Instance.HideLoading();
+                    await DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
                     return;
                    
                 }
@@ -390,9 +392,8 @@ namespace Garvotor
         private async void Appointment_DateSelected(object sender, DateChangedEventArgs e)
         {
             selectlabel.Text = "Select time slot";
-            // The picker date is compared with today's UTC date. Near midnight this can differ by
-            // a day from the user's local date.
-            if (e.NewDate.Date < DateTime.UtcNow.Date)
+            // The picker date is compared with today's local date, the date the user sees.
+            if (e.NewDate.Date < DateTime.Today)
             {
                 Buttonaddappointmnet.IsEnabled = false;
                 Timeslots.IsVisible = false;
@@ -455,7 +456,7 @@ namespace Garvotor
         {
             // The same past-date check runs again here, because the picker may still hold a date
             // that was refused earlier.
-            if (Appointment.Date < DateTime.UtcNow.Date)
+            if (Appointment.Date < DateTime.Today)
             {
                 await DisplayAlert("Info", "Sorry can't Book an Appointment For the Date You have selected", "ok");
             }

@@ -91,8 +91,7 @@ namespace Garvotor
             }
             catch (Exception ex)
             {
-                // HideLoading is not called on this path, so a loading dialog shown by the caller
-                // stays up after a failure.
+                UserDialogs.Instance.HideLoading();
                 await DisplayAlert("Alert", "Something Went Wrong..", "Got it!");
             }
         }
