@@ -22,7 +22,6 @@ namespace App2.Tests
             Restapi.userDetails.UId = "";
             Restapi.Temp.loggedin = false;
             Restapi.Temp.signupcout = 0;
-            Garvotor.AddAppointmentMenuappointments.DID = "";
             phone = new Phone(screen, properties);
             phone.Start();
             return Take();
